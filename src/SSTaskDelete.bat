@@ -1,0 +1,2 @@
+@echo off
+schtasks /Delete /F /TN "Quavilor Settings"
